@@ -122,9 +122,11 @@ namespace ZalsaLin.Studium.Informatik.Bachelorarbeit.MeSH
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Runs even when DoWork threw; e.Error is not checked, so this message also appears
-            // after a failed import.
-            MessageBox.Show("XML-Datei erfolgreich in Cachedatenbank eingelesen!");
+            // Runs even when DoWork threw; the exception then arrives in e.Error.
+            if (e.Error != null)
+                MessageBox.Show("Die XML-Datei konnte nicht eingelesen werden:\r\n" + e.Error.Message, "Einlesen fehlgeschlagen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            else
+                MessageBox.Show("XML-Datei erfolgreich in Cachedatenbank eingelesen!");
             this.Close();
         }
 

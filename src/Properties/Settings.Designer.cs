@@ -15,7 +15,7 @@ namespace ZalsaLin.Studium.Informatik.Bachelorarbeit.MeSH.Properties {
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=|DataDirectory|\\MeSH-Cache.mdb")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Data Source=|DataDirectory|/MeSH-Cache.mdb")]
         [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.ConnectionString)]
         public string MeSH_CacheConnectionString {
             get {
