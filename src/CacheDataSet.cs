@@ -62,7 +62,7 @@ namespace ZalsaLin.Studium.Informatik.Bachelorarbeit.MeSH.CacheDataSetTableAdapt
             using (SqliteCommand befehl = new SqliteCommand(sql, verbindung))
             {
                 for (int i = 0; i < werte.Length; i++)
-                    befehl.Parameters.AddWithValue("@p" + i, werte[i] ?? DBNull.Value);
+                    befehl.Parameters.AddWithValue("@p" + i, werte[i]);
                 verbindung.Open();
                 return ausfuehrung(befehl);
             }
