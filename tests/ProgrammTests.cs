@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Timer = System.Windows.Forms.Timer;
 using Xunit;
-using ZalsaLin.Studium.Informatik.Bachelorarbeit.MeSH;
 using ZalsaLin.Studium.Informatik.Bachelorarbeit.MeSH.CacheDataSetTableAdapters;
 
 namespace ZalsaLin.Studium.Informatik.Bachelorarbeit.MeSH.Tests
