@@ -92,7 +92,8 @@ namespace ZalsaLin.Studium.Informatik.Bachelorarbeit.MeSH
             XmlReader MeshReader = XmlReader.Create(XMLPath, settings);
 
             XmlDocument doc = new XmlDocument();
-            doc.Load(MeshReader);
+            using (MeshReader)
+                doc.Load(MeshReader);
             XmlNodeList children = doc.DocumentElement.ChildNodes;
             // All descriptor records are counted up front so progress can be reported as a
             // percentage; with an empty root this is 0 and the loop body never runs, so no
@@ -142,7 +143,7 @@ namespace ZalsaLin.Studium.Informatik.Bachelorarbeit.MeSH
             {
                 Regex regex = new Regex(DeutscherMeshStringPattern);
                 Match match = regex.Match(XMLString);
-                deutsch = match.Groups[1].Value;
+                deutsch = match.Groups[1].Value.TrimEnd();
                 englisch = match.Groups[2].Value;
             }
             else
