@@ -106,9 +106,9 @@ namespace ZalsaLin.Studium.Informatik.Bachelorarbeit.MeSH
                 Nodes.Clear();
 
                 // lese alle Unterkategorien aus der Datenbank aus
-                BaumTableAdapter taiLess = new BaumTableAdapter();
+                BaumTableAdapter baumTableAdapter = new BaumTableAdapter();
 
-                foreach (CacheDataSet.BaumRow data in taiLess.filterBySignatur(getSubnodeLIKEOperator()))
+                foreach (CacheDataSet.BaumRow data in baumTableAdapter.filterBySignatur(getSubnodeLIKEOperator()))
                 {
                     // neuen Knoten anlegen
                     BegriffTreeNode child = new BegriffTreeNode(data._MeSH_ID, data.Signatur);
