@@ -303,7 +303,7 @@ namespace ZalsaLin.Studium.Informatik.Bachelorarbeit.MeSH
         /// </summary>
         private void parseTermRecord(XmlNode TermNode, string ConceptUI)
         {
-            string TermUI = "", Bezeichnersche = "";
+            string TermUI = "", Bezeichner = "";
             foreach (XmlNode childnode in TermNode.ChildNodes)
             {
                 switch (childnode.Name)
@@ -313,7 +313,7 @@ namespace ZalsaLin.Studium.Informatik.Bachelorarbeit.MeSH
                         break;
 
                     case "String":
-                        Bezeichnersche = childnode.InnerText;
+                        Bezeichner = childnode.InnerText;
                         break;
 
                     case "DateCreated":
@@ -327,7 +327,7 @@ namespace ZalsaLin.Studium.Informatik.Bachelorarbeit.MeSH
                         break;
                 }
             }
-            thesaurusTableAdapter.Insert(TermUI, ConceptUI, Bezeichnersche);
+            thesaurusTableAdapter.Insert(TermUI, ConceptUI, Bezeichner);
         }
 
         protected override void Dispose(bool disposing)
